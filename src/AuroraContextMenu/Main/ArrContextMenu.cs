@@ -51,7 +51,7 @@ namespace AuroraContextMenu
         private void Item_Click(object sender, EventArgs e, string arg)
         {
             string rootPath = getRootPath();
-            string filePath = string.Format(@"{0}\{1}", rootPath, @"AuroraTools.exe");
+            string filePath = Path.Combine(rootPath, @"AuroraTools.exe");
             if (!File.Exists(filePath))
             {
                 MessageBox.Show(string.Format("找不到程序路径:{0}{1}", Environment.NewLine, filePath), @"出错了", MessageBoxButtons.OK);
@@ -77,7 +77,7 @@ namespace AuroraContextMenu
                             foreach (var itemPath in selictItemList)
                             {
                                 string fileName = Path.GetFileName(itemPath);
-                                string targetPath = syncRootPath + "\\" + fileName;
+                                string targetPath = Path.Combine(syncRootPath, fileName);
                                 if (Directory.Exists(itemPath))
                                 {
                                     if (Directory.Exists(targetPath))
