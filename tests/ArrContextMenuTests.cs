@@ -78,7 +78,14 @@ public class ArrContextMenuTests
         File.WriteAllText("f", "");
         Menu(Path.GetFullPath("f"))[1].PerformClick();
         Assert.True(File.Exists("f"));
-        Assert.Contains("同名文件", Log());
+        Assert.Contains("同名文件，", Log());
+
+        Fresh();
+        File.WriteAllText(SyncRootFile, Directory.CreateDirectory("sync/d").Parent.FullName);
+        Directory.CreateDirectory("d");
+        Menu(Path.GetFullPath("d"))[1].PerformClick();
+        Assert.True(Directory.Exists("d"));
+        Assert.Contains("同名文件夹", Log());
 
         Fresh();
         File.WriteAllText(SyncRootFile, Path.GetFullPath("missing"));
