@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -86,6 +87,14 @@ public class ArrContextMenuTests
         Menu(Path.GetFullPath("d"))[1].PerformClick();
         Assert.True(Directory.Exists("d"));
         Assert.Contains("同名文件夹", Log());
+
+        // An immutable folder: access is denied, even to root.
+        File.Delete("AuroraTools.log");
+        Directory.CreateDirectory("e");
+        Process.Start("chattr", "+i e").WaitForExit();
+        Menu(Path.GetFullPath("e"))[1].PerformClick();
+        Process.Start("chattr", "-i e").WaitForExit();
+        Assert.Contains("移动失败", Log());
 
         Fresh();
         File.WriteAllText(SyncRootFile, Path.GetFullPath("missing"));

@@ -1,5 +1,5 @@
 // Stand-in for the SharpShell package, which is not served here: only what ArrContextMenu uses,
-// and QueryContextMenu, through which a host does Explorer's part. On Windows the real package replaces it.
+// and QueryContextMenu, through which a host does Explorer's part.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -104,7 +104,7 @@ namespace AuroraContextMenu
                             Process.Start("toca://sync_move?path=" + selictItemList.First());
                         }
                     }
-                    catch (IOException ex)
+                    catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
                     {
                         Process.Start(filePath, "移动失败: " + ex.Message);
                     }
