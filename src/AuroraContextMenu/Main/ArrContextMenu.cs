@@ -59,10 +59,10 @@ namespace AuroraContextMenu
             }
             else
             {
-                List<string> selictItemList = SelectedItemPaths.ToList();
+                List<string> selectedItemList = SelectedItemPaths.ToList();
                 if (arg == "free")
                 {
-                    string firstPath = selictItemList.First();
+                    string firstPath = selectedItemList.First();
                     Process.Start("toca://sync_free?path=" + firstPath);
                     return;
                 }
@@ -74,7 +74,7 @@ namespace AuroraContextMenu
                         if (File.Exists(syncRootFile))
                         {
                             string syncRootPath = File.ReadAllText(syncRootFile);
-                            foreach (var itemPath in selictItemList)
+                            foreach (var itemPath in selectedItemList)
                             {
                                 string fileName = Path.GetFileName(itemPath);
                                 string targetPath = Path.Combine(syncRootPath, fileName);
@@ -101,7 +101,7 @@ namespace AuroraContextMenu
                         }
                         else
                         {
-                            Process.Start("toca://sync_move?path=" + selictItemList.First());
+                            Process.Start("toca://sync_move?path=" + selectedItemList.First());
                         }
                     }
                     catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
