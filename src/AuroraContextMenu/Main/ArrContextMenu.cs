@@ -62,8 +62,7 @@ namespace AuroraContextMenu
                 List<string> selectedItemList = SelectedItemPaths.ToList();
                 if (arg == "free")
                 {
-                    string firstPath = selectedItemList.First();
-                    Process.Start("toca://sync_free?path=" + firstPath);
+                    Process.Start("toca://sync_free?path=" + selectedItemList.First());
                     return;
                 }
                 if (arg == "move")
